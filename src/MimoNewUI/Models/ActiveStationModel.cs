@@ -1,0 +1,8 @@
+namespace MimoNewUI
+{
+    public class ActiveStationModel
+    {
+        public int StationId { get; set; }
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MimoNewUI
+{
+    public class WorkstationModel
+    {
+        public string Name { get; set; }
+    }
+}

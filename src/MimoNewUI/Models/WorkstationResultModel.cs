@@ -1,0 +1,8 @@
+namespace MimoNewUI
+{
+    public class WorkstationResultModel
+    {
+        public int StationId { get; set; }
+        public int Logs { get; set; }
+    }
+}
