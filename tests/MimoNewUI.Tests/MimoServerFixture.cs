@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net;
 
 namespace MimoNewUI.Tests
@@ -6,7 +7,7 @@ namespace MimoNewUI.Tests
     // Starts the stand-in Mimo server at the address of App.config's APIServer.
     public class MimoServerFixture : IDisposable
     {
-        private readonly HttpListener listener = MimoServer.Server.Start("http://127.0.0.1:8086/");
+        private readonly HttpListener listener = MimoServer.Server.Start(ConfigurationManager.AppSettings["APIServer"] + "/");
 
         public void Dispose()
         {
